@@ -1,8 +1,5 @@
 using System;
 using Rhino;
-using Rhino.Commands;
-using Rhino.Geometry;
-using Rhino.Input;
 using Rhino.PlugIns;
 using Rhino.UI;
 

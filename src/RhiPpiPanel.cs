@@ -1,10 +1,7 @@
 using Eto.Forms;
 using Rhino;
-using Rhino.Commands;
 using Rhino.DocObjects.Tables;
 using Rhino.Render;
-using Rhino.Runtime;
-using Rhino.Runtime.InProcess;
 using Rhino.UI;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.Formats.Tiff;
@@ -13,8 +10,6 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 
 using Eto.Drawing;
-using Rhino.FileIO;
-using Rhino.Geometry;
 
 namespace RhiPpi
 {
@@ -123,7 +118,7 @@ namespace RhiPpi
             var Version = new Label() { Text = $"{RhiPpi.It.Name}: {RhiPpi.It.Version}"};
 
 
-            layout = new DynamicLayout { DefaultSpacing = new Size(5, 5), Padding = new Padding(10) };           
+            layout = new DynamicLayout { DefaultSpacing = new Eto.Drawing.Size(5, 5), Padding = new Padding(10) };           
 
             layout.AddSeparateRow(combobox, btnViewportSize, null);
             layout.AddSeparateRow(_physicalWidth, labelMm2, labelX2, _physicalHeight, labelY1, null);

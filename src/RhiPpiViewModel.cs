@@ -1,5 +1,4 @@
 using Rhino;
-using Rhino.Geometry;
 using Rhino.UI;
 using System.Collections.Generic;
 using System.Linq;
