@@ -121,7 +121,7 @@ namespace RhiPpi
             layout = new DynamicLayout { DefaultSpacing = new Eto.Drawing.Size(5, 5), Padding = new Padding(10) };           
 
             layout.AddSeparateRow(combobox, btnViewportSize, null);
-            layout.AddSeparateRow(_physicalWidth, labelMm2, labelX2, _physicalHeight, labelY1, null);
+            layout.AddSeparateRow(_physicalWidth, labelMm2, labelX2, _physicalHeight, labelY1, checkBox, null);
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(_ppiLabel, _ppiStepper, null);
@@ -224,8 +224,7 @@ namespace RhiPpi
             {
                 ActiveViewWasNull = false;
                 var size = doc.Views.ActiveView.ActiveViewport.Size;
-                // Passing true ends the initializing phase, so later height edits start
-                // recomputing width.
+                // The constructor has already ended the initializing phase that true ends.
                 m_viewmodel.SetFromViewportResolution(size.Width, size.Height, true);
             }
             Content.UpdateLayout(); // Ask the panel to update its Layout.

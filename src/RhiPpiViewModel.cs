@@ -83,6 +83,7 @@ namespace RhiPpi
             PhysicalWidth = ((double)Width / ppi) * 25.4;
             Ppi = ppi;
             AspectRatio = (double)Width / Height;
+            initializing = false;
         }
 
         public void SetFromViewportResolution(int width, int height, bool initialized=false)
@@ -90,13 +91,13 @@ namespace RhiPpi
             Width = width;
             Height = height;
 
-            // Height is set first, while initializing may still suppress its recalculation; the
-            // width assignment then updates pixels and the page match.
+            // The viewport's ratio is set before the sizes, so a locked aspect ratio follows it;
+            // the width assignment then updates pixels and the page match.
+            AspectRatio = (double)Width / Height;
             PhysicalHeight = ((double)Height / Ppi) * 25.4;
             if (initialized)
                 initializing = false;
-            PhysicalWidth = ((double)Width / Ppi) * 25.4;
-            AspectRatio = (double)Width / Height;
+            PhysicalWidth = ((double)width / Ppi) * 25.4;
         }
 
        static string[] GetSizeNames()
@@ -201,17 +202,15 @@ namespace RhiPpi
         void updateFromPhysicalWidth()
         {
             var inWidth = _physicalWidth / 25.4;
-            // Pixels are truncated, not rounded: 210 mm at 300 PPI is 2480.3, giving 2480.
-            Width = (int)(inWidth * Ppi);
+            // Pixels are rounded to the nearest: 297 mm at 300 PPI is 3507.9, giving 3508.
+            Width = (int)System.Math.Round(inWidth * Ppi);
             if (KeepAspectRatio)
             {
-                bool lessThanOne = AspectRatio <= 1;
-                // The ratio is always applied so the larger side stays larger, whichever side is
-                // wider.
-                PhysicalHeight = lessThanOne ? _physicalWidth / AspectRatio : _physicalWidth * AspectRatio;
+                // The ratio is width / height, whichever side is wider.
+                PhysicalHeight = _physicalWidth / AspectRatio;
             }
             var inLength = (double)_physicalHeight / 25.4;
-            Height = (int)(inLength * Ppi);
+            Height = (int)System.Math.Round(inLength * Ppi);
             // After each recalculation the dropdown is synced to a preset matching the new
             // millimetre size.
             updatePageSizeFromDimensions();
@@ -240,10 +239,9 @@ namespace RhiPpi
                     {
                         if (KeepAspectRatio)
                         {
-                            bool lessThanOne = AspectRatio <= 1;
                             // Under keep-aspect, width is derived from height, and the width
                             // setter then recomputes both pixel sizes.
-                            PhysicalWidth = lessThanOne ? _physicalHeight * AspectRatio : _physicalHeight / AspectRatio;
+                            PhysicalWidth = _physicalHeight * AspectRatio;
                         }
                         else updateFromPhysicalWidth();
                     }

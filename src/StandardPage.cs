@@ -74,7 +74,7 @@ namespace RhiPpi
                 sizes.Add(new StandardPage("Arch B (12\" x 18\")", 12, 18, UnitSystem.Inches));
                 sizes.Add(new StandardPage("Arch C (18\" x 24\")", 18, 24, UnitSystem.Inches));
                 sizes.Add(new StandardPage("Arch D (24\" x 36\")", 24, 36, UnitSystem.Inches));
-                sizes.Add(new StandardPage("Arch E (36\" x 40\")", 36, 40, UnitSystem.Inches));
+                sizes.Add(new StandardPage("Arch E (36\" x 48\")", 36, 48, UnitSystem.Inches));
                 sizes.Add(new StandardPage("Arch E1 (30\" x 42\")", 30, 42, UnitSystem.Inches));
 
                 // Landscape
@@ -84,7 +84,7 @@ namespace RhiPpi
                 sizes.Add(new StandardPage("Arch B Landscape (12\" x 18\")", 18, 12, UnitSystem.Inches));
                 sizes.Add(new StandardPage("Arch C Landscape (18\" x 24\")", 24, 18, UnitSystem.Inches));
                 sizes.Add(new StandardPage("Arch D Landscape (24\" x 36\")", 36, 24, UnitSystem.Inches));
-                sizes.Add(new StandardPage("Arch E Landscape (36\" x 40\")", 40, 36, UnitSystem.Inches));
+                sizes.Add(new StandardPage("Arch E Landscape (36\" x 48\")", 48, 36, UnitSystem.Inches));
                 sizes.Add(new StandardPage("Arch E1 Landscape (30\" x 42\")", 42, 30, UnitSystem.Inches));
             }
 

@@ -30,6 +30,9 @@ namespace RhiPpi.Tests
         public string Pixels => Label(4) + " x " + Label(6);
         public string DocName => Label(9);
         public DropDown Preset => Control<DropDown>(0);
+        public void Choose(string page) => Preset.SelectedIndex = Preset.DataStore.Cast<string>().ToList().FindIndex(name => name.StartsWith(page + " ("));
+        public string Millimetres => $"{System.Math.Round(WidthMm.Value, 2)} x {System.Math.Round(HeightMm.Value, 2)}";
+        public CheckBox KeepAspectRatio => Control<CheckBox>(0);
         public NumericStepper WidthMm => Control<NumericStepper>(0);
         public NumericStepper HeightMm => Control<NumericStepper>(1);
         public NumericStepper Ppi => Control<NumericStepper>(2);
