@@ -43,10 +43,9 @@ namespace RhiPpi
                 
                 else
                 {
-                    // On first use the desktop folder is stored but an empty string is returned,
-                    // so only the next read yields the desktop path.
+                    // On first use the desktop folder is stored and returned.
                     It.Settings.SetString("DefaultRenderLocation",System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
-                    return String.Empty;
+                    return DefaultRenderLocation;
                 }                
             }
             set 
