@@ -1,7 +1,6 @@
 // The host's part, as Rhino does it: load the plug-in, open a document with an active view,
 // open the PPI panel for it and print what the panel shows, control by control.
 using System;
-using System.Linq;
 using Eto.Forms;
 using Rhino;
 using Rhino.PlugIns;
