@@ -14,7 +14,7 @@ namespace RhiPpi.Tests
         [Fact]
         public void TheRenderFolderStartsAtTheDesktopAndKeepsAPickedFolder()
         {
-            RhiPpi.It.Settings.DeleteItem("DefaultRenderLocation");
+            Host.Settings.DeleteItem("DefaultRenderLocation");
             var host = new Host(100, 100);
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), host.Folder.FilePath);
 

@@ -14,6 +14,8 @@ namespace RhiPpi.Tests
     {
         static Host() => PlugIn.Load(typeof(RhiPpi));
 
+        public static PersistentSettings Settings => RhiPpi.It.Settings;
+
         public readonly RhinoDoc Doc;
         public readonly Panel Panel;
 
