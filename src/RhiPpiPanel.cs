@@ -85,9 +85,10 @@ namespace RhiPpi
 
             var btnViewportSize = new Button() { Text = "Active Viewport Size" };
             btnViewportSize.Click += (e, m) => {
-                // Assumes an active view exists; with none, ActiveView is null and this throws.
-                var size = RhinoDoc.FromRuntimeSerialNumber(m_document_sn).Views.ActiveView.ActiveViewport.Size;
-                m_viewmodel.SetFromViewportResolution(size.Width, size.Height);
+                // With no active view there is no viewport size to take, so the click does nothing.
+                var size = RhinoDoc.FromRuntimeSerialNumber(m_document_sn).Views.ActiveView?.ActiveViewport.Size;
+                if (size != null)
+                    m_viewmodel.SetFromViewportResolution(size.Value.Width, size.Value.Height);
             };
 
             // Physical sizes are entered in millimetres, with at least 1 mm per side.
@@ -192,11 +193,13 @@ namespace RhiPpi
 
             // The saved PNG is reloaded so ImageSharp can write PPI into its metadata; Rhino's
             // save does not set it here.
-            var image = SixLabors.ImageSharp.Image.Load(path);
-            image.Metadata.ResolutionUnits = SixLabors.ImageSharp.Metadata.PixelResolutionUnit.PixelsPerInch;
-            image.Metadata.HorizontalResolution = m_viewmodel.Ppi;
-            image.Metadata.VerticalResolution = m_viewmodel.Ppi;
-            image.Save(path);
+            using (var image = SixLabors.ImageSharp.Image.Load(path))
+            {
+                image.Metadata.ResolutionUnits = SixLabors.ImageSharp.Metadata.PixelResolutionUnit.PixelsPerInch;
+                image.Metadata.HorizontalResolution = m_viewmodel.Ppi;
+                image.Metadata.VerticalResolution = m_viewmodel.Ppi;
+                image.Save(path);
+            }
         }
 
         /// <summary>

@@ -83,6 +83,9 @@ namespace RhiPpi
             PhysicalWidth = ((double)Width / ppi) * 25.4;
             Ppi = ppi;
             AspectRatio = (double)Width / Height;
+            // Keep-aspect stays off while the sizes are set, and takes the requested value once the
+            // ratio matches them.
+            KeepAspectRatio = keepAspectRatio;
             initializing = false;
         }
 
@@ -258,7 +261,10 @@ namespace RhiPpi
                 if (SetProperty(value, ref _keepAspectRatio))
                 {
                     if (_keepAspectRatio)
-                        _aspectRatio = (double)_width / _height;
+                    {
+                        AspectRatio = (double)_width / _height;
+                        AspectRatioString = $"({_aspectRatio:0.0000})";
+                    }
                     else
                         AspectRatioString = "";
                 }
