@@ -3,12 +3,6 @@ using Rhino;
 using Rhino.PlugIns;
 using Rhino.UI;
 
-using Eto.Forms;
-using Eto.Drawing;
-using Rhino.DocObjects;
-using Rhino.Render;
-using SixLabors.ImageSharp;
-
 namespace RhiPpi
 {
     /// <summary>

@@ -4,10 +4,8 @@ using Rhino.DocObjects.Tables;
 using Rhino.Render;
 using Rhino.UI;
 using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.Formats.Tiff;
 using System;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 
 using Eto.Drawing;
 

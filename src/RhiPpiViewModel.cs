@@ -2,9 +2,6 @@ using Rhino;
 using Rhino.UI;
 using System.Collections.Generic;
 using System.Linq;
-using Eto.Forms;
-using RhiPpi;
-using System.Security.Cryptography;
 
 namespace RhiPpi
 {

@@ -1,9 +1,5 @@
-using Eto.Forms;
 using Rhino;
-using Rhino.UI;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
 
 namespace RhiPpi
 {
