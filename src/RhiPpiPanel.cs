@@ -144,7 +144,7 @@ namespace RhiPpi
         {
             // Only react to saves of this panel's document, since EndSaveDocument is raised for
             // all documents.
-            if (m_document_sn != (e as DocumentEventArgs).DocumentSerialNumber)
+            if (m_document_sn != e.DocumentSerialNumber)
                 return;
             RhinoDoc doc = RhinoDoc.FromRuntimeSerialNumber(m_document_sn);
             // Marshalled to the UI thread because the bound label updates from the view model
@@ -167,7 +167,6 @@ namespace RhiPpi
         {
 
             var doc = RhinoDoc.FromRuntimeSerialNumber(m_document_sn);
-            var docName = doc.Name;
 
             RenderSettings rendSet = doc.RenderSettings;
 

@@ -143,8 +143,7 @@ namespace RhiPpi
             {
                 // Null, empty or whitespace names fall back to "UnsavedRhinoDoc", which becomes
                 // the output file name.
-                var setter = string.IsNullOrEmpty(value) || string.IsNullOrWhiteSpace(value) ? "UnsavedRhinoDoc" : value;
-                SetProperty(setter, ref _docName);
+                SetProperty(string.IsNullOrWhiteSpace(value) ? "UnsavedRhinoDoc" : value, ref _docName);
             }
         }
 
@@ -209,7 +208,7 @@ namespace RhiPpi
                 // The ratio is width / height, whichever side is wider.
                 PhysicalHeight = _physicalWidth / AspectRatio;
             }
-            var inLength = (double)_physicalHeight / 25.4;
+            var inLength = _physicalHeight / 25.4;
             Height = (int)System.Math.Round(inLength * Ppi);
             // After each recalculation the dropdown is synced to a preset matching the new
             // millimetre size.
@@ -230,12 +229,9 @@ namespace RhiPpi
             get => _physicalHeight;
             set
             {
-                // The flag is read before SetProperty so this assignment follows the state it
-                // started in.
-                var initialized = initializing;
                 if (SetProperty(value, ref _physicalHeight))
                 {
-                    if (!initialized)
+                    if (!initializing)
                     {
                         if (KeepAspectRatio)
                         {
