@@ -29,9 +29,9 @@ namespace RhiPpi
         // Public constructor. When called, must be part of an existing Rhino document. In our case, we 
         // need the document serial number so we can interact with the document. This is how
         // our code gets the RhiPpiViewModel to update properties when we make changes.
-        public RhiPpiPanel(uint docsrn)
+        public RhiPpiPanel(uint documentSerialNumber)
         {
-            m_document_sn = docsrn;
+            m_document_sn = documentSerialNumber;
             // Initial resolution comes from the document's render settings, or from the active
             // viewport when the document uses viewport size and a view exists.
             var doc = RhinoDoc.FromRuntimeSerialNumber(m_document_sn);
@@ -70,19 +70,19 @@ namespace RhiPpi
             var _ppiStepper = new NumericStepper() { DecimalPlaces = 0, MinValue = 1, MaxValue = 100000, Value = 300 };
             _ppiStepper.BindDataContext(c => c.Value, (RhiPpiViewModel m) => m.Ppi);
 
-            var label = new Label() { Text = "Document name" };
-            label.BindDataContext(c => c.Text, (RhiPpiViewModel m) => m.DocName);
+            var labelDocName = new Label() { Text = "Document name" };
+            labelDocName.BindDataContext(c => c.Text, (RhiPpiViewModel m) => m.DocName);
             
             var labelWidth = new Label() { Text = "Width" };
             var labelX     = new Label() { Text = "x" };
             var labelX2    = new Label() { Text = "x" };
-            var labelY1    = new Label() { Text = "mm" };
+            var labelMm    = new Label() { Text = "mm" };
             var labelMm2   = new Label() { Text = "mm" };
             var labelHeight = new Label() { Text = "Height" };
             var labelAspectRatio = new Label() { Text = "Aspect ratio" };
 
             var btnViewportSize = new Button() { Text = "Active Viewport Size" };
-            btnViewportSize.Click += (e, m) => {
+            btnViewportSize.Click += (sender, e) => {
                 // With no active view there is no viewport size to take, so the click does nothing.
                 var size = RhinoDoc.FromRuntimeSerialNumber(m_document_sn).Views.ActiveView?.ActiveViewport.Size;
                 if (size != null)
@@ -109,7 +109,7 @@ namespace RhiPpi
                 FilePath = RhiPpi.It.DefaultRenderLocation
             };
             // Empty paths are ignored by the setter, so the previous folder stays stored.
-            defaultRenderLocation.FilePathChanged += (e, m) => RhiPpi.It.DefaultRenderLocation = defaultRenderLocation.FilePath;
+            defaultRenderLocation.FilePathChanged += (sender, e) => RhiPpi.It.DefaultRenderLocation = defaultRenderLocation.FilePath;
 
             var renderbtn = new Button() { Text = "Render" };
             renderbtn.Click += Render_Click;
@@ -120,7 +120,7 @@ namespace RhiPpi
             layout = new DynamicLayout { DefaultSpacing = new Eto.Drawing.Size(5, 5), Padding = new Padding(10) };           
 
             layout.AddSeparateRow(combobox, btnViewportSize, null);
-            layout.AddSeparateRow(_physicalWidth, labelMm2, labelX2, _physicalHeight, labelY1, checkBox, null);
+            layout.AddSeparateRow(_physicalWidth, labelMm2, labelX2, _physicalHeight, labelMm, checkBox, null);
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(_ppiLabel, _ppiStepper, null);
@@ -128,7 +128,7 @@ namespace RhiPpi
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(labelDefaultRenderLocation, defaultRenderLocation, null);
-            layout.AddSeparateRow(label, null);
+            layout.AddSeparateRow(labelDocName, null);
             layout.AddSeparateRow(renderbtn, null);
             layout.AddSeparateRow(null);
             layout.AddSeparateRow(null);

@@ -208,8 +208,8 @@ namespace RhiPpi
                 // The ratio is width / height, whichever side is wider.
                 PhysicalHeight = _physicalWidth / AspectRatio;
             }
-            var inLength = _physicalHeight / 25.4;
-            Height = (int)System.Math.Round(inLength * Ppi);
+            var inHeight = _physicalHeight / 25.4;
+            Height = (int)System.Math.Round(inHeight * Ppi);
             // After each recalculation the dropdown is synced to a preset matching the new
             // millimetre size.
             updatePageSizeFromDimensions();
